@@ -31,7 +31,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Vector2 v && this == v;
         public override int GetHashCode() => (x, y).GetHashCode();
-        public override string ToString() => $"({x:F1}, {y:F1})";
     }
 
     public struct Vector3
