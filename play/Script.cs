@@ -5,6 +5,7 @@ using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using InControl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -90,8 +91,12 @@ public class Script
         Print($"inspect {tag}" + (go == null ? ": no active object" : ""));
         if (go == null) return;
         foreach (Component c in Host.Components(go))
+        {
             foreach (var f in c.GetType().GetFields())
                 output.WriteLine($"  {c.GetType().Name}.{f.Name} = {Format(f.GetValue(c))}");
+            foreach (var p in c.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(p => p.CanWrite))
+                output.WriteLine($"  {c.GetType().Name}.{p.Name} = {Format(p.GetValue(c))}");
+        }
     }
 
     static string Format(object value) => value switch

@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Gives a shield on spawn that ends when the player presses Action1 or pushes the left stick up or
-/// right; pickup shields ignore input and last their full duration.
+/// Gives a shield on spawn that ends when the player presses Action1 or moves the left stick; pickup
+/// shields ignore input and last their full duration.
 /// </summary>
 public class Invincibiity : MonoBehaviour
 {
@@ -38,7 +38,7 @@ public class Invincibiity : MonoBehaviour
                 {
                     DestroyShield();
                 }
-                else if (controller.LeftStickX > 0 || controller.LeftStickY > 0)       // stop invincibility when user moves
+                else if (controller.LeftStickX != 0 || controller.LeftStickY != 0)       // stop invincibility when user moves
                 {
                     DestroyShield();
                 }

@@ -91,7 +91,10 @@ namespace UnityEngine.UI
 
     public class Image : Behaviour
     {
-        public float fillAmount = 1;
+        float fill = 1;
+
+        /// <summary>Kept within 0..1, as the engine keeps it.</summary>
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 }
 
