@@ -125,6 +125,8 @@ public class Damage : MonoBehaviour {
         } else {
             return;
         }
+        int lost = GetComponent<Inventory>().stats.LoseScore(thief_amount);
+        GameObject.FindWithTag(stealer).GetComponent<Inventory>().AddCoins(lost);
     }
 
     /// <summary>

@@ -271,6 +271,7 @@ public class FireLaser : MonoBehaviour
         added_laser_speed = added_laser_speed + speed_increase;
         added_laser_size = added_laser_size + size_increase;
         fully_charged_laser = false;
+        laser_gauge.GetComponent<LaserGauge>().SetFillAmount(elapsed_charge_time / max_charge_time);
 
         ChargingEffect();
     }
@@ -321,9 +322,8 @@ public class FireLaser : MonoBehaviour
 
         if (fully_charged_laser)
         {
-            // Both branches set the same tag, so Damage only ever sees these shots tagged "laser"
-            // and never "fully_charged_laser".
-            laser_prefab.tag = "laser";
+            // A fully charged shot is tagged apart, so Damage lets it pass shields and steal coins.
+            laser_prefab.tag = "fully_charged_laser";
         }
         else
         {
@@ -331,6 +331,7 @@ public class FireLaser : MonoBehaviour
         }
 
         GameObject laser_bullet = Instantiate(laser_prefab, player_pos, Quaternion.Euler(rotation));
+        laser_bullet.transform.localScale *= added_laser_size;
         laser_bullet.GetComponent<SpawnLaserParticles>().SetLaserChargeLevel(elapsed_charge_time);
 
         if (!is_fizzle_shot)

@@ -133,17 +133,16 @@ public class PlayerSpawnManager : MonoBehaviour
             return minimum_spawn_delay;
         }
         if (player_prefab.tag == "red_player") {
-            // The score division is integer division, so any score below the leader gives 0 and
-            // the minimum delay, while the leader gets the full delay. For example, 4/5 gives 0,
-            // which becomes a delay of 1, and 5/5 gives 3.
-            delay_time = delay_time * (sm.redScore / sm.HighestScore());
+            // The delay is scaled by the score's share of the leader's: 4 of 5 gives 2.4, and the
+            // leader gets the full 3.
+            delay_time = delay_time * ((float)sm.redScore / sm.HighestScore());
         }
         else if (player_prefab.tag == "blue_player") {
-            delay_time = delay_time * (sm.blueScore / sm.HighestScore());
+            delay_time = delay_time * ((float)sm.blueScore / sm.HighestScore());
         } else if (player_prefab.tag == "green_player") {
-            delay_time = delay_time * (sm.greenScore / sm.HighestScore());
+            delay_time = delay_time * ((float)sm.greenScore / sm.HighestScore());
         } else if (player_prefab.tag == "orange_player") {
-            delay_time = delay_time * (sm.orangeScore / sm.HighestScore());
+            delay_time = delay_time * ((float)sm.orangeScore / sm.HighestScore());
         }
         // The minimum applies even when a score ratio works out below it.
         if (delay_time < minimum_spawn_delay) {

@@ -159,4 +159,74 @@ public class ShipTests
         Game.Play("wait 0.2");
         Assert.False(Ship("blue").GetComponent<Invincibiity>().IsInvincible());
     }
+
+    static PlayerStats Stats(string colour) => Game.Find<PlayerStats>(colour + "_player_stats");
+
+    [Fact]
+    public void AFullChargeShowsOnTheGaugeAndFiresABiggerFasterShotThroughAShieldAndAnAsteroidThatStealsScoreAsCoins()
+    {
+        Game.StartInMain();
+        Stats("blue").current_score = 5;
+        Stats("orange").current_score = 1;
+        GameObject asteroid = Object.Instantiate(GameObject.Find("AsteroidSpawner").GetComponent<SpawnAsteroids>().asteroid_prefab,
+            new Vector3(0, 10, -0.5f), Quaternion.identity);
+        Image gauge = Game.Find<Image>("red_laser_gauge");
+        Game.Play("stick 1 1 0\nstick 3 1 0\nwait 0.05\nstick 1 0 0\nstick 3 0 0\nwait 1.2\npress 1 Action1\npress 3 Action1\nwait 0.2");
+        Assert.True(gauge.enabled);
+        Assert.InRange(gauge.fillAmount, 0.1f, 0.9f);
+
+        Game.Play("wait 0.6\nrelease 1 Action1\nrelease 3 Action1\nwait 0.02");
+        Assert.False(gauge.enabled);
+        GameObject[] shots = GameObject.FindGameObjectsWithTag("fully_charged_laser");
+        Assert.Equal(2, shots.Length);
+        Assert.True(shots[0].transform.localScale.x > 4);
+        Assert.True(Speed(shots[0]) > 65);
+
+        Game.Play("wait 0.3\npress 2 Action1\nwait 0.05");
+        Assert.True(asteroid == null);
+        Assert.True(Ship("blue").GetComponent<FireLaser>().ShieldIsUp());
+        Game.Play("wait 0.3");
+        Assert.Null(Ship("blue"));
+        Assert.Null(Ship("orange"));
+        Assert.Equal(2, Stats("blue").current_score);
+        Assert.Equal(4, Ship("red").GetComponent<Inventory>().GetCoinCount());
+        Assert.Equal(0, Stats("orange").current_score);
+        Assert.Equal(2, Ship("green").GetComponent<Inventory>().GetCoinCount());
+    }
+
+    [Fact]
+    public void OfTwoClashingLasersTheBiggerSurvivesAndHitsItsMark()
+    {
+        Game.StartInMain();
+        Game.Play("stick 1 1 0\nstick 2 -1 0\nwait 0.05\nstick 1 0 0\nstick 2 0 0\nwait 2\npress 1 Action1\nwait 0.3");
+        Game.Play("press 2 Action1\nwait 0.02\nrelease 1 Action1\nrelease 2 Action1\nwait 0.4");
+        GameObject survivor = Assert.Single(Lasers());
+        Assert.Equal(10, survivor.layer);
+        Game.Play("wait 0.3");
+        Assert.Null(Ship("blue"));
+        Assert.NotNull(Ship("red"));
+    }
+
+    [Fact]
+    public void BehindTheLeaderARespawnWaitsItsShareOfTheDelayAndWithNoScoresTheMinimum()
+    {
+        Game.StartInMain();
+        Stats("red").current_score = 5;
+        Stats("blue").current_score = 4;
+        Object.Destroy(Ship("red"));
+        Object.Destroy(Ship("blue"));
+        Game.Play("wait 2.35");
+        Assert.Null(Ship("blue"));
+        Game.Play("wait 0.15");
+        Assert.NotNull(Ship("blue"));
+        Assert.Null(Ship("red"));
+        Game.Play("wait 0.55");
+        Assert.NotNull(Ship("red"));
+
+        Stats("red").current_score = 0;
+        Stats("blue").current_score = 0;
+        Object.Destroy(Ship("green"));
+        Game.Play("wait 1.05");
+        Assert.NotNull(Ship("green"));
+    }
 }
