@@ -68,6 +68,11 @@ public class Damage : MonoBehaviour {
             if (!GetComponent<Invincibiity>().IsInvincible() && !GetComponent<PlayerReady>().ready) {
                 DestroyShip();
             }
+        } else if (other.gameObject.CompareTag("explosion")) {
+            // A bomb's blast spares the bomber, who is immune to blasts just then.
+            if (!immune_to_blast && !GetComponent<Invincibiity>().IsInvincible()) {
+                DestroyShip();
+            }
         }
     }
 

@@ -320,6 +320,27 @@ public class FireLaser : MonoBehaviour
         Vector3 player_pos = this.transform.position;
         Vector3 rotation = this.transform.rotation.eulerAngles;
 
+        // A shot that isn't a fizzle sets off the bomb that is out, or else fires the bomb held;
+        // either way no laser leaves.
+        BombExplosion bomb_explosion = GetComponent<BombExplosion>();
+        if (!is_fizzle_shot && bomb_explosion.has_bomb_out)
+        {
+            bomb_explosion.Explode(bomb);
+            bomb_explosion.has_bomb_out = false;
+            ResetCharge();
+            return;
+        }
+        else if (!is_fizzle_shot && bomb_explosion.has_bomb)
+        {
+            bomb = Instantiate(BombPickup, player_pos, Quaternion.Euler(rotation));
+            bomb.GetComponent<Rigidbody>().velocity = dir * laser_speed;
+            bomb.GetComponent<BombBehavior>().is_shot = true;
+            bomb_explosion.has_bomb = false;
+            bomb_explosion.has_bomb_out = true;
+            ResetCharge();
+            return;
+        }
+
         if (fully_charged_laser)
         {
             // A fully charged shot is tagged apart, so Damage lets it pass shields and steal coins.
@@ -355,6 +376,11 @@ public class FireLaser : MonoBehaviour
             Destroy(laser_bullet, 0.25f);
         }
 
+        ResetCharge();
+    }
+
+    void ResetCharge()
+    {
         elapsed_charge_time = 0f;
         added_laser_speed = 0f;
         added_laser_size = 1f;

@@ -19,6 +19,7 @@ public class SpawnAsteroids : MonoBehaviour
         min_dist = Mathf.Sqrt(Mathf.Pow(MakeMapBorder.width, 2) + Mathf.Pow(MakeMapBorder.height, 2));
 
         StartCoroutine(SpawnAsteroidRoutine(false, Vector2.zero));
+        StartCoroutine(TargetRunawayWinner());
     }
 
     void SpawnAsteroid(bool should_target_player, Vector2 target_position)
