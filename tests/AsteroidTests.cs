@@ -1,11 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class AsteroidTests
 {
-    static PlayerStats Stats(string colour) => Game.Find<PlayerStats>(colour + "_player_stats");
-
     /// <summary>Asteroids whose flight runs straight through where the red ship stands.</summary>
     static int AimedAtRed()
     {

@@ -27,6 +27,12 @@ static class Game
 
     public static T Find<T>(string tag) => GameObject.FindWithTag(tag).GetComponent<T>();
 
+    public static GameObject Ship(string colour) => GameObject.FindWithTag(colour + "_player");
+
+    public static GameObject[] Lasers() => GameObject.FindGameObjectsWithTag("laser");
+
+    public static PlayerStats Stats(string colour) => Find<PlayerStats>(colour + "_player_stats");
+
     /// <summary>Space on the title, Space in ReadyUp, Space in the intro: Main, its ships just spawned.</summary>
     public static void StartInMain()
     {

@@ -1,13 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 public class PickupTests
 {
-    static GameObject Ship(string colour) => GameObject.FindWithTag(colour + "_player");
-
-    static GameObject[] Lasers() => GameObject.FindGameObjectsWithTag("laser");
-
     [Fact]
     public void ABombFiresInsteadOfALaserCantBeTakenOnceShotAndItsBlastSparesOnlyTheBomber()
     {

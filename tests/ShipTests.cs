@@ -2,13 +2,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 public class ShipTests
 {
-    static GameObject Ship(string colour) => GameObject.FindWithTag(colour + "_player");
-
-    static GameObject[] Lasers() => GameObject.FindGameObjectsWithTag("laser");
-
     static float Speed(GameObject go) => go.GetComponent<Rigidbody>().velocity.magnitude;
 
     [Fact]
@@ -159,8 +156,6 @@ public class ShipTests
         Game.Play("wait 0.2");
         Assert.False(Ship("blue").GetComponent<Invincibiity>().IsInvincible());
     }
-
-    static PlayerStats Stats(string colour) => Game.Find<PlayerStats>(colour + "_player_stats");
 
     [Fact]
     public void AFullChargeShowsOnTheGaugeAndFiresABiggerFasterShotThroughAShieldAndAnAsteroidThatStealsScoreAsCoins()
