@@ -32,4 +32,55 @@ public class AsteroidTests
         Game.Play("wait 3.1");
         Assert.True(AimedAtRed() > 0);
     }
+
+    static bool InView(Vector3 p) => Mathf.Abs(p.x) < MakeMapBorder.width / 2 && Mathf.Abs(p.y) < MakeMapBorder.height / 2;
+
+    [Fact]
+    public void AnAsteroidSpawnsOffViewCrossesTheViewAndGoesFarOut()
+    {
+        Game.StartInMain();
+        GameObject rock = null;
+        for (int frame = 0; frame < 6 * 60 && rock == null; frame++)
+        {
+            Game.Play("wait 0.02");
+            rock = GameObject.FindWithTag("asteroid");
+        }
+        // As far from the view's centre as the view's diagonal is long, so off-view whatever the direction.
+        Assert.Equal(SpawnAsteroids.min_dist, ((Vector2)rock.transform.position).magnitude, 3);
+        Assert.Equal(20, rock.GetComponent<Rigidbody>().velocity.magnitude, 3);
+
+        bool crossed = false;
+        Vector3 last = rock.transform.position;
+        for (int frame = 0; frame < 20 * 60 && rock != null; frame++)
+        {
+            last = rock.transform.position;
+            crossed |= InView(last);
+            Game.Play("wait 0.02");
+        }
+        Assert.True(crossed);
+        Assert.True(rock == null);
+        Assert.True(last.magnitude > 1.5f * SpawnAsteroids.min_dist - 1);
+    }
+
+    [Fact]
+    public void ALaserBreaksAnAsteroidIntoDebrisAndOnlyAFastAsteroidDestroysAShip()
+    {
+        Game.StartInMain();
+        Game.Play("wait 2.1");
+        GameObject red = Ship("red");
+        GameObject asteroid = GameObject.Find("AsteroidSpawner").GetComponent<SpawnAsteroids>().asteroid_prefab;
+        GameObject rock = Object.Instantiate(asteroid, red.transform.position + new Vector3(0, 5, 0), Quaternion.identity);
+        Game.Play("press 1 Action1\nwait 0.02\nrelease 1 Action1\nwait 0.15");
+        Assert.True(rock == null);
+        Assert.Empty(Lasers());
+        Assert.InRange(GameObject.FindGameObjectsWithTag("debris").Length, 3, 7);
+
+        rock = Object.Instantiate(asteroid, red.transform.position + new Vector3(0, -4, 0), Quaternion.identity);
+        rock.GetComponent<Rigidbody>().velocity = new Vector3(0, 5, 0);
+        Game.Play("wait 0.5");
+        Assert.True(red != null);
+        rock.GetComponent<Rigidbody>().velocity = new Vector3(0, 20, 0);
+        Game.Play("wait 0.05");
+        Assert.True(red == null);
+    }
 }

@@ -1,7 +1,12 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>Starts the game through play/ as the program does, and plays script lines on it.</summary>
 static class Game
@@ -32,6 +37,27 @@ static class Game
     public static GameObject[] Lasers() => GameObject.FindGameObjectsWithTag("laser");
 
     public static PlayerStats Stats(string colour) => Find<PlayerStats>(colour + "_player_stats");
+
+    static readonly string[] colours = { "red", "blue", "green", "orange" };
+
+    /// <summary>The powerup prefab play/ made with this tag, in whichever scene is loaded.</summary>
+    public static GameObject Powerup(string tag) => new[] { "common_powerups", "uncommon_powerups", "rare_powerups" }
+        .SelectMany(list => (List<GameObject>)typeof(Scenes).GetField(list, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+        .First(p => p.CompareTag(tag));
+
+    /// <summary>Drops a copy of the prefab onto the ship, which meets it in the next physics step.</summary>
+    public static GameObject Give(string colour, GameObject prefab) =>
+        Object.Instantiate(prefab, Ship(colour).transform.position, Quaternion.identity);
+
+    /// <summary>The ship's pad steers straight at the point and flies there at 10 a second, then lets go.</summary>
+    public static void FlyTo(string colour, Vector3 to)
+    {
+        int pad = Array.IndexOf(colours, colour) + 1;
+        Vector2 way = to - Ship(colour).transform.position;
+        Play(FormattableString.Invariant($"stick {pad} {way.normalized.x} {way.normalized.y}\nwait {way.magnitude / 10}\nstick {pad} 0 0"));
+    }
+
+    public static void Wait(float seconds) => Play(FormattableString.Invariant($"wait {seconds}"));
 
     /// <summary>Space on the title, Space in ReadyUp, Space in the intro: Main, its ships just spawned.</summary>
     public static void StartInMain()
