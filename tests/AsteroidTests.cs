@@ -19,7 +19,7 @@ public class AsteroidTests
         Game.StartInMain();
         // Kept invincible past its spawn shield, the leader can't be destroyed by a stray asteroid.
         Game.Play("wait 2.1");
-        GameObject.FindWithTag("red_player").GetComponent<Invincibiity>().SetInvincible(true);
+        KeepInvincible("red");
         Stats("red").current_score = 15;
         foreach (string colour in new[] { "blue", "green", "orange" }) Stats(colour).current_score = 5;
         for (int second = 0; second < 20; second++)
@@ -68,14 +68,13 @@ public class AsteroidTests
         Game.StartInMain();
         Game.Play("wait 2.1");
         GameObject red = Ship("red");
-        GameObject asteroid = GameObject.Find("AsteroidSpawner").GetComponent<SpawnAsteroids>().asteroid_prefab;
-        GameObject rock = Object.Instantiate(asteroid, red.transform.position + new Vector3(0, 5, 0), Quaternion.identity);
+        GameObject rock = Asteroid(red.transform.position + new Vector3(0, 5, 0));
         Game.Play("press 1 Action1\nwait 0.02\nrelease 1 Action1\nwait 0.15");
         Assert.True(rock == null);
         Assert.Empty(Lasers());
         Assert.InRange(GameObject.FindGameObjectsWithTag("debris").Length, 3, 7);
 
-        rock = Object.Instantiate(asteroid, red.transform.position + new Vector3(0, -4, 0), Quaternion.identity);
+        rock = Asteroid(red.transform.position + new Vector3(0, -4, 0));
         rock.GetComponent<Rigidbody>().velocity = new Vector3(0, 5, 0);
         Game.Play("wait 0.5");
         Assert.True(red != null);

@@ -38,7 +38,19 @@ static class Game
 
     public static PlayerStats Stats(string colour) => Find<PlayerStats>(colour + "_player_stats");
 
-    static readonly string[] colours = { "red", "blue", "green", "orange" };
+    public static readonly string[] Colours = { "red", "blue", "green", "orange" };
+
+    public static void KeepInvincible(params string[] colours)
+    {
+        foreach (string colour in colours) Ship(colour).GetComponent<Invincibiity>().SetInvincible(true);
+    }
+
+    /// <summary>A coin as a destroyed ship drops it: it scatters, then stops.</summary>
+    public static GameObject Coin(Vector3 at) => Object.Instantiate(Ship("red").GetComponent<Damage>().coin_prefab, at, Quaternion.identity);
+
+    /// <summary>An asteroid from Main's spawner, at rest until given a velocity.</summary>
+    public static GameObject Asteroid(Vector3 at) =>
+        Object.Instantiate(GameObject.Find("AsteroidSpawner").GetComponent<SpawnAsteroids>().asteroid_prefab, at, Quaternion.identity);
 
     /// <summary>The powerup prefab play/ made with this tag, in whichever scene is loaded.</summary>
     public static GameObject Powerup(string tag) => new[] { "common_powerups", "uncommon_powerups", "rare_powerups" }
@@ -52,7 +64,7 @@ static class Game
     /// <summary>The ship's pad steers straight at the point and flies there at 10 a second, then lets go.</summary>
     public static void FlyTo(string colour, Vector3 to)
     {
-        int pad = Array.IndexOf(colours, colour) + 1;
+        int pad = Array.IndexOf(Colours, colour) + 1;
         Vector2 way = to - Ship(colour).transform.position;
         Play(FormattableString.Invariant($"stick {pad} {way.normalized.x} {way.normalized.y}\nwait {way.magnitude / 10}\nstick {pad} 0 0"));
     }

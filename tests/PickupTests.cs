@@ -13,7 +13,7 @@ public class PickupTests
         GameObject red = Ship("red"), green = Ship("green");
         BombExplosion bombs = red.GetComponent<BombExplosion>();
         Game.Play("wait 2.1");
-        Object.Instantiate(red.GetComponent<FireLaser>().BombPickup, red.transform.position, Quaternion.identity);
+        Give("red", red.GetComponent<FireLaser>().BombPickup);
         Game.Play("wait 0.1");
         Assert.True(bombs.has_bomb);
 
@@ -41,8 +41,6 @@ public class PickupTests
         Game.Play("wait 0.5\npress 1 Action1\nwait 0.02\nrelease 1 Action1\nwait 0.02");
         Assert.Single(Lasers());
     }
-
-    static GameObject Coin(Vector3 at) => Object.Instantiate(Ship("red").GetComponent<Damage>().coin_prefab, at, Quaternion.identity);
 
     /// <summary>The coin count text that hangs over the ship.</summary>
     static TextMesh CoinText(string colour) => GameObject.FindGameObjectsWithTag("coin_count_text")
@@ -87,7 +85,7 @@ public class PickupTests
         Game.StartInMain();
         Game.Play("wait 2.1");
         // Kept invincible, no ship is lost to a stray asteroid and the view stays put.
-        foreach (string colour in new[] { "red", "blue", "green", "orange" }) Ship(colour).GetComponent<Invincibiity>().SetInvincible(true);
+        KeepInvincible(Colours);
         SpawnPickup spawner = GameObject.Find("PickupSpawner").GetComponent<SpawnPickup>();
         string[] tags = spawner.common_powerups.Concat(spawner.uncommon_powerups).Concat(spawner.rare_powerups).Select(p => p.tag).ToArray();
         GameObject powerup = null;
@@ -120,8 +118,7 @@ public class PickupTests
         Assert.True(invincibility.IsInvincible());
         SpriteRenderer shield = GameObject.FindWithTag("shield").GetComponent<SpriteRenderer>();
 
-        GameObject asteroid = GameObject.Find("AsteroidSpawner").GetComponent<SpawnAsteroids>().asteroid_prefab;
-        GameObject rock = Object.Instantiate(asteroid, red.transform.position + new Vector3(0, -2, 0), Quaternion.identity);
+        GameObject rock = Asteroid(red.transform.position + new Vector3(0, -2, 0));
         Game.Play("wait 0.05");
         Assert.True(rock == null);
         Assert.NotEmpty(GameObject.FindGameObjectsWithTag("debris"));

@@ -163,8 +163,7 @@ public class ShipTests
         Game.StartInMain();
         Stats("blue").current_score = 5;
         Stats("orange").current_score = 1;
-        GameObject asteroid = Object.Instantiate(GameObject.Find("AsteroidSpawner").GetComponent<SpawnAsteroids>().asteroid_prefab,
-            new Vector3(0, 10, -0.5f), Quaternion.identity);
+        GameObject asteroid = Asteroid(new Vector3(0, 10, -0.5f));
         Image gauge = Game.Find<Image>("red_laser_gauge");
         Game.Play("stick 1 1 0\nstick 3 1 0\nwait 0.05\nstick 1 0 0\nstick 3 0 0\nwait 1.2\npress 1 Action1\npress 3 Action1\nwait 0.2");
         Assert.True(gauge.enabled);

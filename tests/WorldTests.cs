@@ -6,11 +6,6 @@ using static Game;
 
 public class WorldTests
 {
-    static void KeepInvincible(params string[] colours)
-    {
-        foreach (string colour in colours) Ship(colour).GetComponent<Invincibiity>().SetInvincible(true);
-    }
-
     [Fact]
     public void AShipWithCoinsBanksThemAPointATickInTheZoneOneWithNoneBanksNothingAndTheZoneMovesAfterItsDelay()
     {
@@ -19,7 +14,7 @@ public class WorldTests
         Game.Play("wait 2.1");
         KeepInvincible("red", "green");
         GameObject red = Ship("red"), zone = GameObject.FindWithTag("score_zone");
-        Object.Instantiate(red.GetComponent<Damage>().coin_prefab, red.transform.position, Quaternion.identity);
+        Coin(red.transform.position);
         Text score = Game.Find<Text>("red_player_stats");
         Vector2 way = (zone.transform.position - red.transform.position).normalized;
         Game.Play(System.FormattableString.Invariant($"wait 0.05\nstick 1 {way.x} {way.y}"));
@@ -74,7 +69,7 @@ public class WorldTests
         AssertWallsOnTheEdges(view.transform.position, 40 * 16 / 9f, 40);
 
         Game.Play("stick 1 1 0\nstick 3 1 0\nwait 1\nstick 1 0 0\nstick 3 0 0\nwait 1");
-        Vector3 sum = new[] { "red", "blue", "green", "orange" }.Aggregate(Vector3.zero, (total, c) => total + Ship(c).transform.position);
+        Vector3 sum = Colours.Aggregate(Vector3.zero, (total, c) => total + Ship(c).transform.position);
         Assert.Equal(sum.x / 4, view.transform.position.x, 2);
         Assert.Equal(sum.y / 4, view.transform.position.y, 2);
         Assert.True(view.transform.position.x > 4);
@@ -106,7 +101,7 @@ public class WorldTests
         Game.Play("wait 2.1");
         KeepInvincible("red");
         GameObject red = Ship("red");
-        GameObject coin = Object.Instantiate(red.GetComponent<Damage>().coin_prefab, red.transform.position + new Vector3(8, 0, 0), Quaternion.identity);
+        GameObject coin = Coin(red.transform.position + new Vector3(8, 0, 0));
         GameObject effect = Object.Instantiate(red.GetComponent<Damage>().ship_destroyed_ps);
         Game.Play("wait 0.5");
         Assert.Equal(90, coin.transform.rotation.eulerAngles.y, 0);
