@@ -24,7 +24,7 @@ public class AimMechanic : MonoBehaviour {
     {
         RaycastHit hit;
         // If the ray hits nothing, the line keeps its previous end point.
-        if (Physics.Raycast(transform.position, transform.up, out hit))
+        if (Physics.Raycast(transform.position, GetComponent<PlayerMovement>().GetMovmentDirection(), out hit))
         {
             GetComponent<LineRenderer>().SetPosition(1, hit.point);
             

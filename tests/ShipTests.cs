@@ -77,6 +77,9 @@ public class ShipTests
         Assert.Empty(GameObject.FindGameObjectsWithTag("shield_particle"));
         Game.Play("release 1 Action1\nwait 0.02");
         Assert.True(Lasers().Max(Speed) > tap_speed + 10);
+
+        Game.Play("stick 1 1 0\nwait 0.05\nstick 1 0 0\npress 1 Action1\nwait 0.04");
+        Assert.Equal(new Vector3(1, 0, 0), (aim.GetPosition(1) - red.transform.position).normalized);
     }
 
     [Fact]

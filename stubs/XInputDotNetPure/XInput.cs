@@ -57,7 +57,7 @@ namespace XInputDotNetPure
                 float Axis(float v) => Math.Abs(v) <= dead_zone ? 0 : Math.Sign(v) * Beyond(Math.Abs(v), dead_zone);
                 return (Axis(x), Axis(y));
             }
-            float length = (float)Math.Sqrt(x * x + y * y);
+            float length = (float)Math.Sqrt((float)x * x + (float)y * y);
             if (length <= dead_zone) return (0, 0);
             float scale = Beyond(length, dead_zone) / length;
             return (x * scale, y * scale);
