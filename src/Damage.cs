@@ -36,16 +36,17 @@ public class Damage : MonoBehaviour {
                     // read below in this same call.
                     Destroy(other.gameObject);
                     if (SceneManager.GetActiveScene().name == "Main") {
-                        // The killer is found from the colour in the laser object's name, so
-                        // prefab names must keep the colour word.
+                        // The killer's stats are found from the colour in the laser object's name,
+                        // so prefab names must keep the colour word; a shooter already destroyed
+                        // still gets the kill.
                         if (other.gameObject.name.Contains("Red")) {
-                            GameObject.FindWithTag("red_player").GetComponent<Inventory>().stats.players_killed += 1;
+                            GameObject.FindWithTag("red_player_stats").GetComponent<PlayerStats>().players_killed += 1;
                         } else if (other.gameObject.name.Contains("Blue")) {
-                            GameObject.FindWithTag("blue_player").GetComponent<Inventory>().stats.players_killed += 1;
+                            GameObject.FindWithTag("blue_player_stats").GetComponent<PlayerStats>().players_killed += 1;
                         } else if (other.gameObject.name.Contains("Green")) {
-                            GameObject.FindWithTag("green_player").GetComponent<Inventory>().stats.players_killed += 1;
+                            GameObject.FindWithTag("green_player_stats").GetComponent<PlayerStats>().players_killed += 1;
                         } else if (other.gameObject.name.Contains("Orange")) {
-                            GameObject.FindWithTag("orange_player").GetComponent<Inventory>().stats.players_killed += 1;
+                            GameObject.FindWithTag("orange_player_stats").GetComponent<PlayerStats>().players_killed += 1;
                         }
                     }
                     DestroyShip();
@@ -130,8 +131,13 @@ public class Damage : MonoBehaviour {
         } else {
             return;
         }
+        // A shooter destroyed before its laser lands has no coins to take the score into.
+        GameObject thief = GameObject.FindWithTag(stealer);
+        if (thief == null) {
+            return;
+        }
         int lost = GetComponent<Inventory>().stats.LoseScore(thief_amount);
-        GameObject.FindWithTag(stealer).GetComponent<Inventory>().AddCoins(lost);
+        thief.GetComponent<Inventory>().AddCoins(lost);
     }
 
     /// <summary>

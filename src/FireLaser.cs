@@ -159,9 +159,11 @@ public class FireLaser : MonoBehaviour
                     }
                 }
                 
-                // The timer also runs while can_fire is true, so it resets every 0.5 seconds
-                // regardless.
-                remaining_laser_delay += Time.deltaTime;
+                // The timer runs only while firing is blocked, so a shot reloads in 0.5 seconds.
+                if (!can_fire)
+                {
+                    remaining_laser_delay += Time.deltaTime;
+                }
                 if (remaining_laser_delay > laser_reload_time)
                 {
                     can_fire = true;
@@ -255,17 +257,16 @@ public class FireLaser : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call adds a fixed 0.015 seconds whatever the real frame time, so the 1 second cap takes
-    /// about 67 calls.
+    /// Each call adds the time of its frame or fixed step, so the charge grows at the same pace at
+    /// any frame rate.
     /// </summary>
     void ChargeLaser() {
         energy_comp.DecreaseEnergy(0.25f);
-        float time_interval = 0.015f;
+        float time_interval = Time.deltaTime;
         elapsed_charge_time += time_interval;
         float speed_increase_target = 35f;
         float size_increase_target = 3.5f;
-        // Per call the speed grows by 0.525 and the size by 0.0525; a full charge adds about 35
-        // speed and 3.5 size.
+        // A full charge adds about 35 speed and 3.5 size.
         float speed_increase = time_interval * speed_increase_target;
         float size_increase = time_interval * size_increase_target;
         added_laser_speed = added_laser_speed + speed_increase;

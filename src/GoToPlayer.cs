@@ -81,7 +81,7 @@ public class GoToPlayer : MonoBehaviour
             if (this.player != null)
             {
                 // A homing trail is removed as soon as the player's FireLaser is no longer loaded.
-                if (!this.player.GetComponent<FireLaser>().loaded)
+                if (this.move_towards_player && !this.player.GetComponent<FireLaser>().loaded)
                 {
                     Destroy(this.gameObject);
                 }

@@ -49,6 +49,8 @@ public class Invincibiity : MonoBehaviour
 
     private void SpawnShield()
     {
+        // A shield that is still up gives way to the new one.
+        DestroyShield();
         invicible = true;
         shieldInstance = Instantiate(shield, transform.position, Quaternion.identity);
         shieldInstance.GetComponent<FollowPlayer>().SetPlayerToFollow(this.gameObject);
@@ -70,8 +72,8 @@ public class Invincibiity : MonoBehaviour
     {
         if (other.gameObject.CompareTag("invincibility_powerup"))
         {
-            // A pickup during an active pickup starts another timer and shield; the earlier
-            // timer's DestroyShield removes the newest shield early.
+            // A pickup during an active shield replaces it; the earlier timer then leaves the new
+            // shield alone.
             StartCoroutine(PickupInvincibility());
             StartCoroutine(FlashShield());
             AudioSource.PlayClipAtPoint(this.pickup_sound, Camera.main.transform.position);
@@ -82,18 +84,26 @@ public class Invincibiity : MonoBehaviour
     IEnumerator SpawnInvincibility()
     {
         this.SpawnShield();
+        GameObject spawn_shield = shieldInstance;
         pickupObtained = false;
         yield return new WaitForSeconds(spawn_invincibility_duration);
-        DestroyShield();
+        if (shieldInstance == spawn_shield)
+        {
+            DestroyShield();
+        }
     }
 
     IEnumerator PickupInvincibility()
     {
         this.SpawnShield();
+        GameObject pickup_shield = shieldInstance;
         pickupObtained = true;
         yield return new WaitForSeconds(powerup_invincibility_duration);
-        pickupObtained = false;
-        DestroyShield();
+        if (shieldInstance == pickup_shield)
+        {
+            pickupObtained = false;
+            DestroyShield();
+        }
 
     }
 

@@ -57,6 +57,7 @@ public class ScoreShipMovement : MonoBehaviour
             transform.localScale = Vector3.Lerp(transform.localScale, original_scale, step);
             yield return new WaitForSeconds(effect_duration * frequency);
         }
+        transform.localScale = original_scale;
 
         GetComponent<SphereCollider>().enabled = true;
     }

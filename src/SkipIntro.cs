@@ -20,6 +20,10 @@ public class SkipIntro : MonoBehaviour
         for (int i = 0; i < inputDeviceCount; i++)
         {
 
+            if (i == controllers.Count)
+            {
+                controllers.Add(null);
+            }
             controllers[i] = (UnityInputDevice)InputManager.Devices[i];
             if (controllers[i].MenuWasPressed)
             {

@@ -14,7 +14,7 @@ public class TitleManager : MonoBehaviour
 	private void Start ()
     {
         // Four slots are pre-filled so that controllers[i] can be assigned by index, one per
-        // device InputManager reports.
+        // device InputManager reports; Update adds a slot for each device past four.
         controllers.Add(null);
         controllers.Add(null);
         controllers.Add(null);
@@ -28,6 +28,10 @@ public class TitleManager : MonoBehaviour
         // Load the ready-up scene when any button is pressed on a controller.
         for (int i = 0; i < InputManager.Devices.Count; i++)
         {
+            if (i == controllers.Count)
+            {
+                controllers.Add(null);
+            }
             controllers[i] = (UnityInputDevice)InputManager.Devices[i];
 
             if(controllers[i].AnyButton)

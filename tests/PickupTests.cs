@@ -132,6 +132,14 @@ public class PickupTests
         Game.Play("wait 0.9");
         Assert.False(invincibility.IsInvincible());
         Assert.True(shield == null);
+
+        // Taken under a new ship's spawn shield, the pickup's shield replaces it and lasts its 3 s.
+        Object.Destroy(red);
+        Game.Play("wait 1.6");
+        Give("red", Powerup("invincibility_powerup"));
+        Game.Play("wait 1.6");
+        Assert.True(Ship("red").GetComponent<Invincibiity>().IsInvincible());
+        Assert.Single(GameObject.FindGameObjectsWithTag("shield"));
     }
 
     [Fact]

@@ -39,7 +39,7 @@ public class ShipTests
         Assert.True(red.transform.localScale.x < 1.5f);
         Assert.True(gauge.enabled);
 
-        Game.Play("wait 3.2");
+        Game.Play("wait 2.7");
         Assert.Equal(10, Speed(red), 3);
         Assert.True(red.GetComponent<Energy>().CooldownActive());
         Assert.NotEqual(y, red.transform.position.y);
@@ -115,6 +115,19 @@ public class ShipTests
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("coin").Length);
         Assert.Equal(1, Game.Find<PlayerStats>("red_player_stats").players_killed);
         Assert.Equal(1, Game.Find<PlayerStats>("blue_player_stats").deaths);
+
+        // A laser still destroys its mark after its shooter is gone: a tap's kill is the shooter's,
+        // and a full charge steals no score.
+        Stats("red").current_score = 2;
+        Game.Play("wait 1\nstick 2 -1 0\nstick 4 -1 0\nwait 0.05\nstick 2 0 0\nstick 4 0 0\npress 2 Action1\npress 4 Action1");
+        Game.Play("wait 0.02\nrelease 4 Action1\nwait 0.6\nrelease 2 Action1\nwait 0.02");
+        Object.Destroy(Ship("orange"));
+        Object.Destroy(Ship("blue"));
+        Game.Play("wait 1.1");
+        Assert.Null(Ship("green"));
+        Assert.Null(Ship("red"));
+        Assert.Equal(1, Stats("orange").players_killed);
+        Assert.Equal(2, Stats("red").current_score);
     }
 
     [Fact]
@@ -170,7 +183,8 @@ public class ShipTests
         Image gauge = Game.Find<Image>("red_laser_gauge");
         Game.Play("stick 1 1 0\nstick 3 1 0\nwait 0.05\nstick 1 0 0\nstick 3 0 0\nwait 1.2\npress 1 Action1\npress 3 Action1\nwait 0.2");
         Assert.True(gauge.enabled);
-        Assert.InRange(gauge.fillAmount, 0.1f, 0.9f);
+        // The charge counts the time of each frame and of each fixed step.
+        Assert.InRange(gauge.fillAmount, 0.38f, 0.42f);
 
         Game.Play("wait 0.6\nrelease 1 Action1\nrelease 3 Action1\nwait 0.02");
         Assert.False(gauge.enabled);

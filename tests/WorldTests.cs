@@ -13,7 +13,8 @@ public class WorldTests
         float start = Time.time;
         Game.Play("wait 2.1");
         KeepInvincible("red", "green");
-        GameObject red = Ship("red"), zone = GameObject.FindWithTag("score_zone");
+        GameObject red = Ship("red"), zone = GameObject.FindWithTag("score_zone"), score_ship = GameObject.FindWithTag("score_ship");
+        Vector3 ship_place = score_ship.transform.position, ship_scale = score_ship.transform.localScale;
         Coin(red.transform.position);
         Text score = Game.Find<Text>("red_player_stats");
         Vector2 way = (zone.transform.position - red.transform.position).normalized;
@@ -36,6 +37,11 @@ public class WorldTests
         Assert.Equal(Vector3.zero, zone.transform.position);
         Game.Wait(start + 31.1f - Time.time);
         Assert.NotEqual(Vector3.zero, zone.transform.position);
+
+        // The score ship has teleported a few times; between teleports it is back at its own size.
+        for (int frame = 0; frame < 60 && !score_ship.GetComponent<SphereCollider>().enabled; frame++) Game.Play("wait 0.02");
+        Assert.NotEqual(ship_place, score_ship.transform.position);
+        Assert.Equal(ship_scale, score_ship.transform.localScale);
     }
 
     [Fact]
