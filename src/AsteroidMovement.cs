@@ -32,8 +32,8 @@ public class AsteroidMovement : MonoBehaviour {
     {
         // Asteroids farther than 1.5 × min_dist from the camera center are removed; a min_dist of
         // zero or less turns this off.
-        if(SpawnAsteroids.min_dist > 0 && Vector2.Distance((Vector2)transform.position,
-            (Vector2)Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0.5f)))
+        if(SpawnAsteroids.min_dist > 0 && Vector2.Distance(transform.position,
+            Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0.5f)))
             > SpawnAsteroids.min_dist * 1.5f) {
 
             Destroy(gameObject);

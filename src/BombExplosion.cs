@@ -36,7 +36,7 @@ public class BombExplosion : MonoBehaviour {
     {
         // The ship stays blast-immune for 1.2 s, which outlasts the 1 s explosion object.
         StartCoroutine(Invulnerability());
-        GameObject explosion_object = Instantiate(explosion_prefab, other.transform.position, other.transform.rotation) as GameObject;
+        GameObject explosion_object = Instantiate(explosion_prefab, other.transform.position, other.transform.rotation);
         StartCoroutine(HandleExplosion(explosion_object));
 
         AudioSource.PlayClipAtPoint(explosion_sound, Camera.main.transform.position);

@@ -75,7 +75,7 @@ public class BreakAsteroid : MonoBehaviour {
         // direction and a speed below 24.
         int debris_number = Random.Range(3, 8);
         for(int i = 0; i < debris_number; ++i) { 
-            GameObject asteroid_debris = Instantiate(asteroid_debris_prefab, transform.position, transform.rotation) as GameObject;
+            GameObject asteroid_debris = Instantiate(asteroid_debris_prefab, transform.position, transform.rotation);
             asteroid_debris.GetComponent<Rigidbody>().velocity =
                 Random.insideUnitCircle * Random.Range(15, 25);
         }

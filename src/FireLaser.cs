@@ -280,7 +280,7 @@ public class FireLaser : MonoBehaviour
     void ChargingEffect()
     {
         // AvoidRandomZero keeps an exact zero from collapsing every spawn to the ship's centre.
-        Vector3 particle_spawn_position = (Vector3)AvoidRandomZero(Random.insideUnitSphere);
+        Vector3 particle_spawn_position = AvoidRandomZero(Random.insideUnitSphere);
         particle_spawn_position.z = -0.5f;
         // The int overload of Random.Range excludes its upper bound, so this is always 5 or 6.
         float particle_spawn_distance = UnityEngine.Random.Range(5, 7);

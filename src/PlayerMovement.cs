@@ -57,7 +57,7 @@ public class PlayerMovement : MonoBehaviour {
 
             // Boosting needs the button held while the stick is moving; standing still never uses
             // energy.
-            if ((bool) controller.GetControl (InputControlType.Action3) && stick_movement.magnitude > 0) {
+            if (controller.GetControl (InputControlType.Action3) && stick_movement.magnitude > 0) {
                 if(energy_comp.HasRemainingEnergy()) {
                     Boost();
                     
@@ -75,7 +75,7 @@ public class PlayerMovement : MonoBehaviour {
             }
   
             // The stick is normalized, so any tilt gives full speed; only its direction counts.
-            GetComponent<Rigidbody>().velocity = (Vector3)(stick_movement.normalized * movement_speed);
+            GetComponent<Rigidbody>().velocity = stick_movement.normalized * movement_speed;
 
             // The facing is updated only while moving, so the last heading is kept at rest.
             if (Vector2.SqrMagnitude(GetComponent<Rigidbody>().velocity) > 0) {
@@ -123,8 +123,8 @@ public class PlayerMovement : MonoBehaviour {
     }
 
     Vector2 GetInput() {
-        float move_x = (float) controller.GetControl (InputControlType.LeftStickX);
-        float move_y = (float) controller.GetControl (InputControlType.LeftStickY);
+        float move_x = controller.GetControl (InputControlType.LeftStickX);
+        float move_y = controller.GetControl (InputControlType.LeftStickY);
 
         return new Vector2(move_x, move_y);
     }

@@ -33,31 +33,31 @@ public class PlayerSpawnManager : MonoBehaviour
     public List<Vector2> GetPlayerLocations() {
         List<Vector2> toReturn = new List<Vector2>();
         if (red_player != null) {
-            toReturn.Add((Vector2)red_player.transform.position);
+            toReturn.Add(red_player.transform.position);
         }
         else {
-            toReturn.Add((Vector2)red_player_spawn);
+            toReturn.Add(red_player_spawn);
         }
 
         if (blue_player != null) {
-            toReturn.Add((Vector2)blue_player.transform.position);
+            toReturn.Add(blue_player.transform.position);
         }
         else {
-            toReturn.Add((Vector2)blue_player_spawn);
+            toReturn.Add(blue_player_spawn);
         }
 
         if (green_player != null) {
-            toReturn.Add((Vector2)green_player.transform.position);
+            toReturn.Add(green_player.transform.position);
         }
         else {
-            toReturn.Add((Vector2)green_player_spawn);
+            toReturn.Add(green_player_spawn);
         }
 
         if (orange_player != null) {
-            toReturn.Add((Vector2)orange_player.transform.position);
+            toReturn.Add(orange_player.transform.position);
         }
         else {
-            toReturn.Add((Vector2)orange_player_spawn);
+            toReturn.Add(orange_player_spawn);
         }
 
         return toReturn;

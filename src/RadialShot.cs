@@ -50,7 +50,7 @@ public class RadialShot : MonoBehaviour
 
         for (float angle = 0; angle < 360; angle += angleIncrement)
         {
-            GameObject laser = Instantiate(shot, transform.position, Quaternion.Euler(0, 0, angle)) as GameObject;
+            GameObject laser = Instantiate(shot, transform.position, Quaternion.Euler(0, 0, angle));
             laser.GetComponent<Rigidbody>().velocity = laser.transform.right * laserSpeed;
         }
 

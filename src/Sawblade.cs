@@ -13,7 +13,7 @@ public class Sawblade : MonoBehaviour
             || coll.tag == "green_player"
             || coll.tag == "orange_player")
         {
-            GameObject insta = Instantiate(sawblade, transform.position, Quaternion.identity) as GameObject;
+            GameObject insta = Instantiate(sawblade, transform.position, Quaternion.identity);
             insta.GetComponent<FollowPlayer>().SetPlayerToFollow(GameObject.FindGameObjectWithTag(coll.tag));
             insta.layer = coll.gameObject.layer;
             Destroy(insta, powerupTime);

@@ -60,7 +60,7 @@ public class ScoreManager : MonoBehaviour
 
             if (crownInstance == null)
             {
-                crownInstance = Instantiate(crown) as GameObject;
+                crownInstance = Instantiate(crown);
             }
             crownInstance.GetComponent<FollowPlayer>().SetPlayerToFollow(obj);
         }

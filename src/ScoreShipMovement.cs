@@ -39,7 +39,7 @@ public class ScoreShipMovement : MonoBehaviour
         float frequency = 0.05f;
         float step = 0.25f;
 
-        GameObject particle_effect = Instantiate(effect_prefab, transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
+        GameObject particle_effect = Instantiate(effect_prefab, transform.position, Quaternion.Euler(0, 0, 0));
         ParticleSystem parts = particle_effect.GetComponent<ParticleSystem>();
         float particle_duration = parts.duration + parts.startLifetime;
         Destroy(particle_effect, particle_duration / 2);

@@ -74,7 +74,7 @@ public class SpawnPickup : MonoBehaviour
 
                 if (GameManager.game_in_session == true)
                 {
-                    current_powerup_instance = Instantiate(selected_rarity[random_powerup_index], transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
+                    current_powerup_instance = Instantiate(selected_rarity[random_powerup_index], transform.position, Quaternion.Euler(0, 0, 0));
                     Destroy(current_powerup_instance, SpawnRateMin);
                 }
             }
