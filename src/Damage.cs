@@ -141,12 +141,10 @@ public class Damage : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only the relative speed decides, with a fixed threshold of 10; the per-body speeds and
-    /// asteroid_speed_to_kill_player are not used.
+    /// Only the relative speed decides, with a fixed threshold of 10; asteroid_speed_to_kill_player
+    /// is not used.
     /// </summary>
     bool IsHighSpeedCollision(Collision collision) {
-        float other_velocity = collision.gameObject.GetComponent<Rigidbody>().velocity.magnitude;
-        float this_velocity = GetComponent<Rigidbody>().velocity.magnitude;
         float speed_for_kill = 10f;
         if (collision.relativeVelocity.magnitude > speed_for_kill) {
             return true;

@@ -316,7 +316,6 @@ public class FireLaser : MonoBehaviour
     public void Fire(bool is_fizzle_shot)
     {
         can_fire = false;
-        float offset_distance = 2.0f;
         Vector3 dir = GetComponent<PlayerMovement>().GetMovmentDirection();
         Vector3 player_pos = this.transform.position;
         Vector3 rotation = this.transform.rotation.eulerAngles;

@@ -202,10 +202,10 @@ public class IntroScript : MonoBehaviour
     /// </summary>
     void SlowMove(GameObject obj, ref float frac, float speed, float const_speed, Vector3 start_pos, Vector3 target_pos)
     {
-        float temp = frac * speed * 1f - const_speed * 1f;
+        float decayed_frac = frac * speed - const_speed;
         // Scaling by deltaTime/0.007 keeps the decay roughly frame rate independent around a
         // 0.007s frame.
-        frac -= (frac - temp)*(Time.deltaTime/(0.007f));
+        frac -= (frac - decayed_frac)*(Time.deltaTime/0.007f);
         obj.transform.position = Vector3.Lerp(start_pos, target_pos, 1 - frac);
     }
 

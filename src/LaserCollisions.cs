@@ -14,7 +14,6 @@ public class LaserCollisions : MonoBehaviour
     {
         if (other.gameObject.CompareTag("laser") || other.gameObject.CompareTag("fully_charged_laser"))
         {
-            Rigidbody other_rb = other.gameObject.GetComponent<Rigidbody>();
             // The smaller laser is removed, judged by the magnitude of local scale; the larger one
             // survives and keeps flying.
             if (other.gameObject.GetComponent<Transform>().localScale.magnitude < GetComponent<Transform>().localScale.magnitude)

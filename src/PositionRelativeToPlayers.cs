@@ -64,8 +64,8 @@ public class PositionRelativeToPlayers : MonoBehaviour
         
         // The target stays within the background sprite's bounds divided by 1.75, so the camera
         // never pans past its edge.
-        target_position.x = target_position.x = Mathf.Clamp(new_mean.x, (backgroundLayers[0].GetComponent<SpriteRenderer>()).bounds.min.x / 1.75f, (backgroundLayers[0].GetComponent<SpriteRenderer>()).bounds.max.x / 1.75f);
-        target_position.y = target_position.y = Mathf.Clamp(new_mean.y, (backgroundLayers[0].GetComponent<SpriteRenderer>()).bounds.min.y / 1.75f, (backgroundLayers[0].GetComponent<SpriteRenderer>()).bounds.max.y / 1.75f);
+        target_position.x = Mathf.Clamp(new_mean.x, backgroundLayers[0].GetComponent<SpriteRenderer>().bounds.min.x / 1.75f, backgroundLayers[0].GetComponent<SpriteRenderer>().bounds.max.x / 1.75f);
+        target_position.y = Mathf.Clamp(new_mean.y, backgroundLayers[0].GetComponent<SpriteRenderer>().bounds.min.y / 1.75f, backgroundLayers[0].GetComponent<SpriteRenderer>().bounds.max.y / 1.75f);
         // The camera's z is fixed at -60, matching the depth used for the spawn points.
         target_position.z = -60f;
 
