@@ -41,11 +41,11 @@ public class BoostGauge : MonoBehaviour {
 
         if(player_to_follow != null) {
 
-            Vector3 top_of_player = player_to_follow.transform.position;
+            Vector3 below_player = player_to_follow.transform.position;
             // Subtracting the offset places the gauge 3 world units below the ship's position.
-            top_of_player.y -= vertical_offset;
+            below_player.y -= vertical_offset;
 
-            transform.position = Camera.main.WorldToScreenPoint(top_of_player);
+            transform.position = Camera.main.WorldToScreenPoint(below_player);
         }
         else
         {

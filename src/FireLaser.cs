@@ -33,7 +33,7 @@ public class FireLaser : MonoBehaviour
     private bool can_fire_fizzle = true;
 
     private bool can_fire = true;
-    private float remaining_laser_delay = 0f;
+    private float elapsed_reload_time = 0f;
     private float laser_reload_time = 0.5f;
     public InControl.UnityInputDevice controller;
     public bool loaded = false;
@@ -55,7 +55,7 @@ public class FireLaser : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        remaining_laser_delay = 0f;
+        elapsed_reload_time = 0f;
         if (tag.Contains("red"))
         {
             laser_gauge = GameObject.FindWithTag("red_laser_gauge");
@@ -134,7 +134,7 @@ public class FireLaser : MonoBehaviour
                 {
                     // Quick Shot
                     can_fire = false;
-                    remaining_laser_delay = 0.3f;
+                    elapsed_reload_time = 0.3f;
                    
                 }
 
@@ -162,12 +162,12 @@ public class FireLaser : MonoBehaviour
                 // The timer runs only while firing is blocked, so a shot reloads in 0.5 seconds.
                 if (!can_fire)
                 {
-                    remaining_laser_delay += Time.deltaTime;
+                    elapsed_reload_time += Time.deltaTime;
                 }
-                if (remaining_laser_delay > laser_reload_time)
+                if (elapsed_reload_time > laser_reload_time)
                 {
                     can_fire = true;
-                    remaining_laser_delay = 0f;
+                    elapsed_reload_time = 0f;
                 }
             }
         }

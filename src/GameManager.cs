@@ -340,8 +340,8 @@ public class GameManager : MonoBehaviour
         int topScore = score_results[0].score;
         // Integer division truncates: scores 5, 6 and 8 average to 6, so the leader needs at least
         // 17.
-        var topScoreAverage = (score_results[1].score + score_results[2].score + score_results[3].score) / 3;
-        if (topScore > topScoreAverage+10)
+        var othersAverage = (score_results[1].score + score_results[2].score + score_results[3].score) / 3;
+        if (topScore > othersAverage+10)
         {
             return score_results[0].playerTag;
         }

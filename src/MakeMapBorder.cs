@@ -26,10 +26,10 @@ public class MakeMapBorder : MonoBehaviour
 
         // The camera size or aspect changed since the last measurement, so the borders are
         // refitted to the new view.
-        bool condition1_height = Mathf.Abs(height - (2 * Camera.main.orthographicSize)) < .0001;
-        bool condition1_width = Mathf.Abs(width - (2 * Camera.main.orthographicSize * Camera.main.aspect)) < .0001;
+        bool height_unchanged = Mathf.Abs(height - (2 * Camera.main.orthographicSize)) < .0001;
+        bool width_unchanged = Mathf.Abs(width - (2 * Camera.main.orthographicSize * Camera.main.aspect)) < .0001;
        
-        if (!condition1_height || !condition1_width)
+        if (!height_unchanged || !width_unchanged)
         {
             CalculateResolution();
             RepositionEdges();
